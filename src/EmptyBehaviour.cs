@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Does nothing; Start and Update are both empty.
+/// </summary>
+public class EmptyBehaviour : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
