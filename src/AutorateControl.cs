@@ -31,7 +31,7 @@ public class AutorateControl : MonoBehaviour {
 	public void Call_Rate()
 	{
 		// 1 means the player chose to rate and is never asked again. 0 asks with chance
-		// ChangeToRate. Any other value, including the default 2, always asks.
+		// ChangeToRate. Any other value asks; the default 2 also stores 0.
 		int rated = PlayerPrefs.GetInt (Rate_Memory, 2);
 		print ("Call rate = " + rated);
 
@@ -48,7 +48,7 @@ public class AutorateControl : MonoBehaviour {
 		}
 		else if (rated == 2)
 		{
-			rated = 0;
+			PlayerPrefs.SetInt (Rate_Memory, 0);
 		}
 
 

@@ -148,7 +148,7 @@ public class SceneConrtoller : MonoBehaviour {
 
 	public void showEveryplay()
 	{
-
+		Everyplay.Show ();
 	}
 
 	void playClickSound()

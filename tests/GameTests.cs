@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
@@ -27,5 +29,21 @@ public class GameTests {
 		Run ("SceneController startTimer", "wait 45.3", "SceneController showGameOver false");
 		Assert.Equal ("00:45:30", Text ("TheTime"));
 		Assert.Equal ("1000", Text ("Score"));
+	}
+
+	[Fact]
+	public void RatePromptAsksUntilRated () {
+		var output = new StringWriter ();
+		Console.SetOut (output);
+		Run ("SceneController showGameOver false");
+		Canvas prompt = GameObject.Find ("AdsControl").GetComponent<Canvas> ();
+		Assert.True (prompt.enabled);
+		Assert.Equal (0, PlayerPrefs.GetInt ("isRated", 2));
+		Run ("AdsControl btnCancel");
+		Assert.False (prompt.enabled);
+		Run ("AdsControl btnRateUs", "AdsControl Call_Rate");
+		Assert.Equal (1, PlayerPrefs.GetInt ("isRated", 2));
+		Assert.Contains ("details?id=" + Application.identifier, output.ToString ());
+		Assert.False (prompt.enabled);
 	}
 }
