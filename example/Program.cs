@@ -67,7 +67,7 @@ public static class Program {
 		bike.tag = "bikebody";
 		bike.transform.position = new Vector3 (10, 2, 0);
 
-		SceneConrtoller c = Make ("SceneController").AddComponent<SceneConrtoller> ();
+		SceneController c = Make ("SceneController").AddComponent<SceneController> ();
 		c.gameObject.AddComponent<AudioSource> ().clip = blank;
 		c.scoreKeeper = c.gameObject.AddComponent<ScoreKeeperScript> ();
 		c.guiTimeText = Label ("Time");

@@ -91,7 +91,7 @@ public class Revive_Manager : MonoBehaviour {
 	public void btnNo_Revive()
 	{
 		myCanvas.SetActive(false);
-		SceneConrtoller.instance.Gameover_No_Revive ();
+		SceneController.instance.Gameover_No_Revive ();
 	}
 	#endregion
 

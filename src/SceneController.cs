@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Drives one level: the timer, the score, pause, game over and level loading. Awake points the
 /// static instance at this scene's copy.
 /// </summary>
-public class SceneConrtoller : MonoBehaviour {
+public class SceneController : MonoBehaviour {
 
 	//Gameover Panel
 	[HeaderAttribute("Gameover")]
@@ -48,7 +48,7 @@ public class SceneConrtoller : MonoBehaviour {
 	int endScore;
 	bool beginTimer;
 
-	public static SceneConrtoller instance{get;set;}
+	public static SceneController instance{get;set;}
 
 	void Awake()
 	{
