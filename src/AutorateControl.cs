@@ -8,7 +8,7 @@ public class AutorateControl : MonoBehaviour {
 	[SerializeField]
 	AudioClip sndButton;
 	private string Rate_Memory = "isRated";
-	private float ChangeToRate = 0.3f;
+	private float ChanceToRate = 0.3f;
 
 	private void Awake()
 	{
@@ -31,7 +31,7 @@ public class AutorateControl : MonoBehaviour {
 	public void Call_Rate()
 	{
 		// 1 means the player chose to rate and is never asked again. 0 asks with chance
-		// ChangeToRate. Any other value asks; the default 2 also stores 0.
+		// ChanceToRate. Any other value asks; the default 2 also stores 0.
 		int rated = PlayerPrefs.GetInt (Rate_Memory, 2);
 		print ("Call rate = " + rated);
 
@@ -41,7 +41,7 @@ public class AutorateControl : MonoBehaviour {
 		if(rated == 0)
 		{
 			// A draw above 0.3 skips the prompt, so about 30% of calls show it.
-			if(ChangeToRate < Random.Range(0f,1f))
+			if(ChanceToRate < Random.Range(0f,1f))
 			{
 				return;
 			}
