@@ -1,4 +1,3 @@
-#pragma warning disable 109
 using UnityEngine;
 
 using UnityEngine.UI;
