@@ -63,10 +63,10 @@ public class SceneController : MonoBehaviour {
 		// the level does not make a second copy.
 		if(GameObject.Find("AdsControl") == null)
 		{
-			GameObject ads = Instantiate(Resources.Load("AdsControl")) as GameObject;		
+			Instantiate(Resources.Load("AdsControl"));
 		}
 		if (Revive_Manager.instance == null) {
-			GameObject ins = Instantiate(Resources.Load("Revive_project")) as GameObject;
+			Instantiate(Resources.Load("Revive_project"));
 		}
 	}
 
